@@ -277,9 +277,9 @@ public class APICaller : MonoBehaviour
 	{
 		if (Social.localUser.authenticated)
 		{
-			// Reads "<levelName>_Highscore", 0 if never saved, and posts it to the current level's
-			// leaderboard.
-			Social.ReportScore(PlayerPrefs.GetInt(levelName + "_Highscore"), LevelSpawner.i.curLevelInfo.id, (bool success) =>
+			// Reads "<levelName>_HighScore", as InGameScore saves it, and posts it to the current
+			// level's leaderboard.
+			Social.ReportScore(PlayerPrefs.GetInt(levelName + "_HighScore"), LevelSpawner.i.curLevelInfo.id, (bool success) =>
 			{
 				Debug.Log("Leaderboards Updated");
 			});

@@ -124,7 +124,7 @@ public class EndUI : MonoBehaviour
                 stars[i].enabled = false;
 
                 //disable star for other level
-                if (LevelSpawner.i.curLevelInfo.difficulty == LevelInfo.Difficulty.Boss)
+                if (LevelSpawner.i.curLevelInfo.difficulty == LevelInfo.Difficulty.Easy)
                 {
                     if (i != 2)
                         continue;

@@ -41,7 +41,7 @@ public class InGameStarUI : MonoBehaviour
             stars[i].enabled = false;
 
             //disable star for other level
-            if (LevelSpawner.i.curLevelInfo.difficulty == LevelInfo.Difficulty.Boss)
+            if (LevelSpawner.i.curLevelInfo.difficulty == LevelInfo.Difficulty.Easy)
             {
                 if (i != 2)
                     continue;

@@ -73,7 +73,7 @@ public class ShardCounterUI : MonoBehaviour
    void UpdateCounter(GameStateManager.Menu menu)
    {
       // The counter stays as it is while entering gameplay.
-      if(menu != GameStateManager.Menu.GamePlay) UpdateCounter();
+      if(menu != GameStateManager.Menu.InGame) UpdateCounter();
    }
 
    void UpdateCounter(bool isFirstLevel)

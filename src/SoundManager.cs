@@ -40,9 +40,10 @@ public class SoundManager : MonoBehaviour {
 		bgmPlayer = transform.Find("BGM").GetComponent<AudioSource>();
 		oneShotSfxPlayer = transform.Find("SFX").GetComponent<AudioSource>();
 
-		// Mute settings are read once here, so pooled sources created later only take the mute
-		// flag if this runs again.
+		// Mute settings are read here and again on every options update; pooled sources created
+		// later take the current SFX mute.
 		UpdateVolumes();
+		OptionsUI.OnOptionsUpdate += UpdateVolumes;
 
 		MainMusic();
 		// Both OnGameExit handlers run, so exiting restores menu music and also stops the player
@@ -224,8 +225,9 @@ public class SoundManager : MonoBehaviour {
 			}
 		}
 
-		// New sources get playOnAwake off and default settings, but mute is not set here.
+		// New sources get playOnAwake off, default settings and the current SFX mute.
 		AudioSource player = Instantiate(new GameObject(), transform).AddComponent<AudioSource>();
+		player.mute = isSfxMuted;
 		player.clip = null;
 		player.playOnAwake = false;
 		player.loop = false;

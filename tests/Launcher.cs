@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the example's scene as a fresh launch: the game's static events cleared as a new process
+/// would have them, and saved data in a file of the test's own.
+/// </summary>
+public static class Launcher
+{
+	public static string NewSave()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+	}
+
+	public static Scene Start(string save = null)
+	{
+		foreach (Type type in typeof(GameStateManager).Assembly.GetTypes())
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		Host.Echo = false;
+		return Program.Launch(save ?? NewSave());
+	}
+
+	/// <summary>Runs the example's commands, as typed on its standard input.</summary>
+	public static void Do(params string[] commands)
+	{
+		foreach (string command in commands) Program.Do(command);
+	}
+
+	/// <summary>From a fresh launch past the privacy policy to the level select, ready to press.</summary>
+	public static Scene AtLevelSelect(string save = null)
+	{
+		Scene scene = Start(save);
+		Do("wait 1", "tap Accept", "wait 1", "tap Level Select", "wait 1");
+		return scene;
+	}
+
+	/// <summary>From a fresh launch into a run of the first level, past the input block.</summary>
+	public static Scene Playing(string save = null)
+	{
+		Scene scene = AtLevelSelect(save);
+		Do("tap Play", "wait 1");
+		return scene;
+	}
+}
