@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -40,11 +41,30 @@ public static class Launcher
 		return scene;
 	}
 
-	/// <summary>From a fresh launch into a run of the first level, past the input block.</summary>
-	public static Scene Playing(string save = null)
+	/// <summary>From a fresh launch into a run of the first level with Random seeded, past the input block.</summary>
+	public static Scene Playing(int seed, string save = null)
 	{
 		Scene scene = AtLevelSelect(save);
+		UnityEngine.Random.InitState(seed);
 		Do("tap Play", "wait 1");
 		return scene;
+	}
+
+	/// <summary>Runs the game a frame at a time until done holds (true), or for at most the given time.</summary>
+	public static bool WaitUntil(Func<bool> done, float seconds = 60)
+	{
+		for (float t = 0; t < seconds; t += 1f / Application.targetFrameRate)
+		{
+			Do("wait 0.017");
+			if (done()) return true;
+		}
+		return false;
+	}
+
+	/// <summary>Runs the game until a stand-in prints the line (true), or for at most the given time.</summary>
+	public static bool WaitFor(string line, float seconds = 60)
+	{
+		int seen = Host.Output.Count;
+		return WaitUntil(() => Host.Output.Skip(seen).Contains(line), seconds);
 	}
 }
