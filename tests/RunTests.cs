@@ -237,3 +237,21 @@ public class LevelEndTests
 		Assert.True(PlayerPrefs.HasKey("FirstRatePrompt"));
 	}
 }
+
+public class WholeRunTests
+{
+	[Fact]
+	public void ARunPlaysOutFromTypedCommands()
+	{
+		Launcher.Start();
+		Random.InitState(3);
+		Launcher.Do("wait 1", "tap Accept", "wait 1", "tap Level Select", "wait 1", "tap Play", "wait 4",
+			"tap Input Area", "wait 1", "down Input Area", "wait 1", "up Input Area", "wait 60");
+		string[] heard = Host.Output.ToArray();
+		Assert.Contains("[sound] Direction Switch Hold", heard);
+		Assert.Contains("[sound] Star", heard);
+		Assert.Contains("[sound] Hit", heard);
+		Assert.Contains("[sound] Death", heard);
+		Assert.StartsWith("== Game Over ==", Program.Screen());
+	}
+}
