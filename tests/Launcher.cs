@@ -15,7 +15,8 @@ public static class Launcher
 {
 	public static string NewSave()
 	{
-		return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "saves"));
+		return Path.Combine(AppContext.BaseDirectory, "saves", Guid.NewGuid().ToString("N") + ".prefs");
 	}
 
 	public static Scene Start(string save = null)
