@@ -60,16 +60,13 @@ namespace UnityEngine
 			MEC.Timing.Update();
 			foreach (MonoBehaviour mb in AllActive<MonoBehaviour>())
 				foreach (IEnumerator routine in mb.coroutines.ToArray())
-					if (mb.coroutines.Contains(routine) && Ready(routine) && !Step(routine)) mb.coroutines.Remove(routine);
+					if (mb.coroutines.Contains(routine) && Ready(routine) && !routine.MoveNext()) mb.coroutines.Remove(routine);
 		}
 
 		static bool Ready(IEnumerator routine)
 		{
 			return !(routine.Current is WaitForSeconds wait) || Time.time >= wait.until;
 		}
-
-		/// <summary>Runs a coroutine to its next yield; false once it has finished.</summary>
-		internal static bool Step(IEnumerator routine) { return routine.MoveNext(); }
 
 		public static List<T> AllActive<T>()
 		{

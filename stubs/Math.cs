@@ -78,7 +78,6 @@ namespace UnityEngine
 			return Axis(euler.y, 0, 1, 0) * Axis(euler.x, 1, 0, 0) * Axis(euler.z, 0, 0, 1);
 		}
 
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
 		public Vector3 eulerAngles
 		{
