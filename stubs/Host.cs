@@ -13,6 +13,7 @@ namespace UnityEngine
 	public static partial class Host
 	{
 		internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
+		internal static readonly List<MonoBehaviour> coroutineOwners = new List<MonoBehaviour>();
 		static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
 		/// <summary>Everything the stand-ins printed since launch.</summary>
@@ -25,6 +26,7 @@ namespace UnityEngine
 			foreach (GameObject root in GameObject.roots) root.Forget();
 			GameObject.roots.Clear();
 			pendingStarts.Clear();
+			coroutineOwners.Clear();
 			touching.Clear();
 			Output.Clear();
 			Time.Reset();
@@ -58,9 +60,10 @@ namespace UnityEngine
 			Time.Advance(seconds);
 			if (Time.deltaTime > 0) Triggers();
 			MEC.Timing.Update();
-			foreach (MonoBehaviour mb in AllActive<MonoBehaviour>())
+			foreach (MonoBehaviour mb in coroutineOwners.ToArray())
 				foreach (IEnumerator routine in mb.coroutines.ToArray())
 					if (mb.coroutines.Contains(routine) && Ready(routine) && !routine.MoveNext()) mb.coroutines.Remove(routine);
+			coroutineOwners.RemoveAll(mb => mb.coroutines.Count == 0);
 		}
 
 		static bool Ready(IEnumerator routine)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,10 @@ public static class Launcher
 		Host.Echo = false;
 		return Program.Launch(save ?? NewSave());
 	}
+
+	public static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
+
+	public static GameObject Player() { return Host.AllActive<PlayerCollider>().Single().gameObject; }
 
 	/// <summary>Runs the example's commands, as typed on its standard input.</summary>
 	public static void Do(params string[] commands)

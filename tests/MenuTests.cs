@@ -2,6 +2,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Launcher;
 
 public class MenuTests
 {
@@ -23,7 +24,6 @@ public class MenuTests
 		Assert.Contains("[Level Select]", Program.Screen());
 	}
 
-	static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
 
 	[Fact]
 	public void LevelSelectShowsTheLevelAndNavigatesBetweenTheEnds()

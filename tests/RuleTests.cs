@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Launcher;
 
 public class SpawnRuleTests
 {
@@ -137,7 +138,6 @@ public class PoolRuleTests
 
 public class DamageRuleTests
 {
-	static GameObject Player() { return Host.AllActive<PlayerCollider>().Single().gameObject; }
 
 	static int Count(string line) { return Host.Output.Count(l => l == line); }
 

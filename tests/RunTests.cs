@@ -3,13 +3,12 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Launcher;
 
 public class RunTests
 {
-	static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
 	static float Alpha(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().color.a; }
 	static int Score() { return int.Parse(Text("Score")); }
-	static GameObject Player() { return Host.AllActive<PlayerCollider>().Single().gameObject; }
 	static float PlayerX() { return Player().transform.position.x; }
 
 	[Fact]
@@ -91,8 +90,6 @@ public class RunContentTests
 
 public class PickupAndHitTests
 {
-	static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
-	static GameObject Player() { return Host.AllActive<PlayerCollider>().Single().gameObject; }
 
 	[Fact]
 	public void ShardsAndStarsAreCollected()
@@ -145,7 +142,6 @@ public class PickupAndHitTests
 
 public class GameOverTests
 {
-	static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
 
 	[Fact]
 	public void GameOverShowsScoreHighScoreStarsRevivesAndProgress()

@@ -3,10 +3,10 @@ using GooglePlayGames;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Launcher;
 
 public class ServiceTests
 {
-	static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }
 
 	static Scene AtMainMenu()
 	{
