@@ -58,6 +58,8 @@ public class ProgressBar : MonoBehaviour
 
    IEnumerator<float> TrackProgress()
    {
+      // Waits a frame, so the last run's path and level end are back in the pool first.
+      yield return Timing.WaitForOneFrame;
       while(true)
       {
          // InverseLerp with reversed bounds gives 0 at the starting distance and 1 at the end;
@@ -66,8 +68,8 @@ public class ProgressBar : MonoBehaviour
             inGameProgressBar.value = Mathf.InverseLerp(totalDistance, 0f, Vector3.Distance(playerPos.position, endLevelPos.position));
          else
          {
-            // Objects are found by name, since they may spawn after the game starts; tracking
-            // waits until both exist.
+            // Objects are found by name from the frame after the game starts, since they spawn
+            // with it; tracking waits until both exist.
             if(playerPos == null) playerPos = GameObject.Find("Player Path") == null ? null : GameObject.Find("Player Path").transform;
             if(endLevelPos == null) endLevelPos = GameObject.Find("Level End") == null ? null : GameObject.Find("Level End").transform;
 

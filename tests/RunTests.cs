@@ -166,6 +166,9 @@ public class GameOverTests
 		Assert.Contains("End Star 2: star lit", screen);
 		Assert.DoesNotContain("End Star 1", screen);
 		Assert.InRange(GameObject.Find("Final Progress").GetComponent<Slider>().value, 0.3f, 0.95f);
+
+		Launcher.Do("wait 1", "tap Try Again", "wait 5");
+		Assert.InRange(GameObject.Find("Progress").GetComponent<Slider>().value, 0.05f, 0.5f);
 	}
 
 	[Fact]
