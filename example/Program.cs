@@ -79,7 +79,10 @@ public static class Program
 		}
 	}
 
-	/// <summary>Each enabled canvas with its active texts, images, sliders and buttons ("(x)": can't be pressed).</summary>
+	/// <summary>
+	/// Each enabled canvas with its active texts, images, sliders and buttons ("(x)": can't be pressed),
+	/// then the world: each showing sprite outside the canvases with its position, highest first.
+	/// </summary>
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
@@ -101,6 +104,14 @@ public static class Program
 			}
 			if (lines.Count > 0) sb.AppendLine("== " + canvas.name + " ==").AppendLine("  " + string.Join("\n  ", lines));
 		}
+		var world = Host.AllActive<SpriteRenderer>()
+			.Where(r => r.enabled && r.sprite != null && r.color.a > 0 && Host.CanvasOf(r.gameObject) == null)
+			.OrderByDescending(r => r.transform.position.y)
+			.GroupBy(r => r.name + ": " + r.sprite.name + (r.color.a < 1 ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.0})", r.color.a) : ""))
+			.Select(g => g.Count() > 1 ? g.Key + " x" + g.Count()
+				: string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0})", g.Key, g.First().transform.position.x, g.First().transform.position.y))
+			.ToList();
+		if (world.Count > 0) sb.AppendLine("== World ==").AppendLine("  " + string.Join("\n  ", world));
 		return sb.ToString().TrimEnd();
 	}
 }

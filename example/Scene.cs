@@ -243,7 +243,9 @@ public class Scene
 		PlayerCollectibleCollider radius = pickup.AddComponent<PlayerCollectibleCollider>();
 		radius.normalSize = 0.5f;
 		radius.powerUpSize = 1.5f;
-		Add<SpriteRenderer>("Life Support", p.transform).gameObject.AddComponent<PlayerLifeSupport>();
+		SpriteRenderer lifeSupport = Add<SpriteRenderer>("Life Support", p.transform);
+		lifeSupport.sprite = SpriteNamed("life support");
+		lifeSupport.gameObject.AddComponent<PlayerLifeSupport>();
 		return p;
 	}
 
