@@ -98,7 +98,7 @@ public static class Program
 				Slider slider = t.GetComponent<Slider>();
 				if (button != null) lines.Add("[" + t.name + "]" + (button.interactable ? "" : " (x)"));
 				else if (text != null && text.enabled && text.text.Length > 0 && text.color.a > 0)
-					lines.Add("\"" + text.text.Replace("\n", " ") + "\"" + (text.color.a < 1 ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.0})", text.color.a) : ""));
+					lines.Add("\"" + text.text.Replace("\n", " ") + "\"" + Faded(text.color.a));
 				else if (image != null && image.enabled && image.sprite != null) lines.Add(t.name + ": " + image.sprite.name);
 				else if (slider != null) lines.Add(string.Format(CultureInfo.InvariantCulture, "{0}: {1:0.00}", t.name, slider.value));
 			}
@@ -107,11 +107,16 @@ public static class Program
 		var world = Host.AllActive<SpriteRenderer>()
 			.Where(r => r.enabled && r.sprite != null && r.color.a > 0 && Host.CanvasOf(r.gameObject) == null)
 			.OrderByDescending(r => r.transform.position.y)
-			.GroupBy(r => r.name + ": " + r.sprite.name + (r.color.a < 1 ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.0})", r.color.a) : ""))
+			.GroupBy(r => r.name + ": " + r.sprite.name + Faded(r.color.a))
 			.Select(g => g.Count() > 1 ? g.Key + " x" + g.Count()
 				: string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0})", g.Key, g.First().transform.position.x, g.First().transform.position.y))
 			.ToList();
 		if (world.Count > 0) sb.AppendLine("== World ==").AppendLine("  " + string.Join("\n  ", world));
 		return sb.ToString().TrimEnd();
+	}
+
+	static string Faded(float alpha)
+	{
+		return alpha < 1 ? string.Format(CultureInfo.InvariantCulture, " (alpha {0:0.0})", alpha) : "";
 	}
 }
