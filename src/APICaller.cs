@@ -33,7 +33,7 @@ public class APICaller : MonoBehaviour
 	private int PlayAdsInt = 0;
 
 	[Header("Specific Achievements")]
-	private string firstAppOpenID = string.Empty;
+	public string firstAppOpenID = string.Empty;
 
 	public int adForShardAmount = 15;
 
@@ -52,6 +52,15 @@ public class APICaller : MonoBehaviour
 			FirstAppOpenAchievement();
 
 		StartCoroutine(DelaySignIn());
+	}
+
+	private void OnDestroy()
+	{
+		StatisticsManager.OnUnlockOnlineAchievement -= UnlockOnlineAchievement;
+		GameStateManager.OnGameEnd -= PopupAd;
+		AppOpenTracker.OnFirstAppOpen -= FirstAppOpenAchievement;
+		InGameScore.OnNewHighscoreName -= UpdateOnlineLeaderboards;
+		InAppsManagerK.OnPurchaseProcessDone -= CashShopPurchase;
 	}
 
 	IEnumerator DelaySignIn()
@@ -156,7 +165,7 @@ public class APICaller : MonoBehaviour
 			showOptions.resultCallback = PopupAds;
 		}
 
-		Advertisement.Show(string.Empty, showOptions);
+		Advertisement.Show(placementID, showOptions);
 
 		// Raised as soon as the ad is requested, before any result, so it fires even for failed or
 		// skipped ads.

@@ -14,6 +14,11 @@ public class BGChanger : MonoBehaviour
         LevelSelectUI.OnLevelSelectBGChange += BGChange;
     }
 
+    void OnDestroy()
+    {
+        LevelSelectUI.OnLevelSelectBGChange -= BGChange;
+    }
+
     void BGChange(Sprite newBG)
     {
         bgImg.sprite = newBG;

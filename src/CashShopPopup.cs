@@ -19,6 +19,11 @@ public class CashShopPopup : MonoBehaviour
         APICaller.OnCashShopPurchase += UpdateShop;
     }
 
+    void OnDestroy()
+    {
+        APICaller.OnCashShopPurchase -= UpdateShop;
+    }
+
     public void Open()
     {
         UpdateShop();

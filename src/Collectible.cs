@@ -68,8 +68,8 @@ public class Collectible : MonoBehaviour {
 			if (OnCollect != null) {
 				OnCollect(type, points);
 			}
-			// Runs untagged, so OnDisable stops only the scale tween and not this fade loop.
-			Timing.RunCoroutine(CollectAnim());
+			// Runs under the same tag as the scale tween, so OnDisable stops both.
+			Timing.RunCoroutine(CollectAnim(), collectAnimTag);
 		}
 	}
 

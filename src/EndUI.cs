@@ -51,6 +51,15 @@ public class EndUI : MonoBehaviour
         InGameScore.OnNewHighscore += NewHighScore;
     }
 
+    void OnDestroy()
+    {
+        GameStateManager.OnGameStart -= Reset;
+        GameStateManager.OnGameExit -= Reset;
+        GameStateManager.OnGameEnd -= DelayUpdateScore;
+        GameStateManager.OnGameRevive -= DepleteRevives;
+        InGameScore.OnNewHighscore -= NewHighScore;
+    }
+
     void Initialize()
     {
         curRevivesPerRun = revivesPerRun;

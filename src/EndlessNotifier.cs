@@ -32,6 +32,13 @@ public class EndlessNotifier : MonoBehaviour
         GameStateManager.OnGameExit += Close;
     }
 
+    void OnDestroy()
+    {
+        LevelEndTrigger.OnLevelEndTriggerHit -= Show;
+        GameStateManager.OnGameStart -= Close;
+        GameStateManager.OnGameExit -= Close;
+    }
+
     void Show()
     {
         // The flag holds until Close, so repeated trigger hits within one run fire the events only

@@ -52,6 +52,15 @@ public class GameStateManager : MonoBehaviour
         APICaller.OnReviveAd += Revive;
     }
 
+    private void OnDestroy()
+    {
+        OptionsUI.OnDeleteData -= PrivacyPolicy;
+        TimePauser.OnPause -= ShowPause;
+        TimePauser.OnUnpause -= HidePause;
+        PlayerLives.OnZeroLives -= EndGame;
+        APICaller.OnReviveAd -= Revive;
+    }
+
     private void PrivacyPolicy()
     {
         // Static events are null when nothing subscribes, so each one is checked before it is
@@ -137,7 +146,7 @@ public class GameStateManager : MonoBehaviour
     {
         if (OnSwitchMenu != null)
         {
-            OnSwitchMenu.Invoke(Menu.End);
+            OnSwitchMenu.Invoke(Menu.InGame);
         }
 
         inGame.enabled = true;

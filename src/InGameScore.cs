@@ -40,6 +40,16 @@ public class InGameScore : MonoBehaviour
         Collectible.OnCollect += GetScore;
     }
 
+    void OnDestroy()
+    {
+        LevelSelectUI.OnSelectLevel -= GetLevelName;
+        GameStateManager.OnGameStart -= StartScore;
+        GameStateManager.OnGameRevive -= ContinueScore;
+        GameStateManager.OnGameExit -= EndScore;
+        GameStateManager.OnGameEnd -= RecordScore;
+        Collectible.OnCollect -= GetScore;
+    }
+
     void GetLevelName(LevelInfo levelInfo)
     {
         levelName = levelInfo.name;

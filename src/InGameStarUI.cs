@@ -18,6 +18,12 @@ public class InGameStarUI : MonoBehaviour
         Collectible.OnCollect += UpdateStars;
     }
 
+    void OnDestroy()
+    {
+        GameStateManager.OnGameStart -= UpdateStars;
+        Collectible.OnCollect -= UpdateStars;
+    }
+
     /// <summary>
     /// Only star pickups redraw; other collectibles are ignored.
     /// </summary>

@@ -35,6 +35,16 @@ public class InputManager : MonoBehaviour
         TimePauser.OnUnpause += EnableGameInputs;
     }
 
+    void OnDestroy()
+    {
+        GameStateManager.OnSwitchMenu -= BlockInputs;
+        GameStateManager.OnGameStart -= EnableGameInputs;
+        GameStateManager.OnGameRevive -= ReenableGameInputs;
+        GameStateManager.OnGameEnd -= DisableGameInputs;
+        TimePauser.OnPause -= DisableGameInputs;
+        TimePauser.OnUnpause -= EnableGameInputs;
+    }
+
     void BlockInputs(GameStateManager.Menu menu)
     {
         // Restarting the timer keeps a second menu switch from ending the block early.

@@ -42,6 +42,12 @@ public class LevelSelectUI : MonoBehaviour
       OptionsUI.OnDeleteData += UnlockFirstLevel;
    }
 
+   void OnDestroy()
+   {
+      GameStateManager.OnSwitchMenu -= Open;
+      OptionsUI.OnDeleteData -= UnlockFirstLevel;
+   }
+
    void Start()
    {
       UnlockFirstLevel();

@@ -49,6 +49,13 @@ public class LevelSpawner : MonoBehaviour {
         GameStateManager.OnGameExit += StopSpawn;
     }
 
+    private void OnDestroy() {
+        LevelSelectUI.OnSelectLevel -= GetLevelInfo;
+        GameStateManager.OnGameStart -= StartingSpawn;
+        GameStateManager.OnGameExit -= StopSpawn;
+        LevelEndTrigger.OnLevelEndTriggerHit -= DelaySpawnLevel;
+    }
+
     private void GetLevelInfo(LevelInfo levelInfo) {
 
         curLevelInfo = levelInfo;

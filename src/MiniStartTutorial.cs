@@ -24,6 +24,13 @@ public class MiniStartTutorial : MonoBehaviour
       GameStateManager.OnGameEnd += Hide;
    }
 
+   void OnDestroy()
+   {
+      GameStateManager.OnGameStart -= Show;
+      GameStateManager.OnGameExit -= Hide;
+      GameStateManager.OnGameEnd -= Hide;
+   }
+
    void Show()
    {
       // Kills any running fade first so a show and a hide never fight over alpha.

@@ -18,6 +18,13 @@ public class PauseUI : MonoBehaviour
       TimePauser.OnUnpause += Hide;
    }
 
+   void OnDestroy()
+   {
+      GameStateManager.OnGameExit -= Hide;
+      TimePauser.OnPause -= Show;
+      TimePauser.OnUnpause -= Hide;
+   }
+
    /// <summary>
    /// Shows the pause prompt and hides the back-to-menu confirmation, so the two are never visible
    /// together.

@@ -28,10 +28,6 @@ public class PlayerCollectibleCollider : MonoBehaviour
     {
         col = GetComponent<CircleCollider2D>();
         UpdateSize();
-    }
-
-    void Awake()
-    {
         GameStateManager.OnGameStart += UpdateSize;
         GameStateManager.OnGameRevive += UpdateSize;
     }

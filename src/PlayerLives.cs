@@ -22,6 +22,14 @@ public class PlayerLives : MonoBehaviour
         BombExplosion.OnExplode += DepleteLife;
     }
 
+    void OnDestroy()
+    {
+        GameStateManager.OnGameStart -= Initialize;
+        GameStateManager.OnGameRevive -= Initialize;
+        CollideDamager.OnPlayerHit -= DepleteLife;
+        BombExplosion.OnExplode -= DepleteLife;
+    }
+
     void Initialize()
     {
         // With life support the run starts one above lives, e.g. 3 + 1 = 4.

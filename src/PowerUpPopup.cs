@@ -42,6 +42,12 @@ public class PowerUpPopup : MonoBehaviour
       GameStateManager.OnGameEnd += ResetPowerUps;
    }
 
+   void OnDestroy()
+   {
+      GameStateManager.OnGameExit -= ResetPowerUps;
+      GameStateManager.OnGameEnd -= ResetPowerUps;
+   }
+
    public void Select(int index)
    {
       curPowerUp = index;

@@ -31,6 +31,14 @@ public class ProgressBar : MonoBehaviour
       LevelEndTrigger.OnLevelEndTriggerHit += RemoveProgress;
    }
 
+   void OnDestroy()
+   {
+      GameStateManager.OnGameStart -= StartProgress;
+      GameStateManager.OnGameEnd -= ShowFinalProgress;
+      GameStateManager.OnGameExit -= Reset;
+      LevelEndTrigger.OnLevelEndTriggerHit -= RemoveProgress;
+   }
+
    void Reset()
    {
       Timing. KillCoroutines(trackProgressTag);

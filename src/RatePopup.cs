@@ -23,6 +23,13 @@ public class RatePopup : MonoBehaviour
       APICaller.OnRate += ApplyRateReward;
    }
 
+   void OnDestroy()
+   {
+      LevelEndTrigger.OnLevelEndTriggerHit -= GetFirstLevelComplete;
+      APICaller.OnRate -= ApplyRateReward;
+      GameStateManager.OnGameExit -= Open;
+   }
+
    void GetFirstLevelComplete()
    {
       // Removed first so repeated level completions never add Open twice.

@@ -18,6 +18,10 @@ public class Screenshaker : MonoBehaviour {
 		PlayerLives.OnLoseLife += Screenshake;
 	}
 
+	void OnDestroy() {
+		PlayerLives.OnLoseLife -= Screenshake;
+	}
+
 	void Screenshake() {
 		// Killing first restarts a shake cleanly when hits arrive within the 0.1 s shake.
 		Timing.KillCoroutines(screenshakeTag);

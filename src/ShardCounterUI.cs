@@ -32,6 +32,19 @@ public class ShardCounterUI : MonoBehaviour
       LevelSelectUI.OnUnlockLevel += UpdateCounter;
    }
 
+   void OnDestroy()
+   {
+      GameStateManager.OnSwitchMenu -= UpdateCounter;
+      Collectible.OnCollect -= GetShard;
+      RatePopup.OnRateRewardGiven -= UpdateCounter;
+      DailyRewardsPopup.OnClaim -= UpdateCounter;
+      PowerUpPopup.OnPurchase -= UpdateCounter;
+      APICaller.OnAdForShardAd -= UpdateCounter;
+      APICaller.OnCashShopPurchase -= UpdateCounter;
+      OptionsUI.OnDeleteData -= HideCounter;
+      LevelSelectUI.OnUnlockLevel -= UpdateCounter;
+   }
+
    void HideCounter()
    {
       shardImg.enabled = false;

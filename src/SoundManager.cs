@@ -84,6 +84,33 @@ public class SoundManager : MonoBehaviour {
 		GameStateManager.OnGameStart += StartLevel;
 	}
 
+	void OnDestroy() {
+		OptionsUI.OnOptionsUpdate -= UpdateVolumes;
+		GameStateManager.OnGameExit -= MainMusic;
+		GameStateManager.OnGameStart -= InGameMusic;
+		GameStateManager.OnGameStart -= PlayerMoveSoundStart;
+		GameStateManager.OnGameRevive -= PlayerMoveSoundStart;
+		TimePauser.OnUnpause -= PlayerMoveSoundStart;
+		GameStateManager.OnGameEnd -= GameSoundsStop;
+		GameStateManager.OnGameExit -= GameSoundsStop;
+		TimePauser.OnPause -= PlayerSoundsStop;
+		InputManager.OnInput -= DirectionSwitch;
+		InputManager.OnHold -= DirectionSwitchHold;
+		LevelContentSpawner.OnShootingStarSpawned -= ShootingStar;
+		PlayerLives.OnLoseLife -= PlayerHit;
+		PlayerLives.OnLastLife -= PlayerLastLife;
+		PlayerLives.OnZeroLives -= PlayerDeath;
+		Collectible.OnCollect -= ShardGet;
+		Collectible.OnCollect -= StarGet;
+		APICaller.OnCashShopPurchase -= Purchase;
+		APICaller.OnAdForShardAd -= Purchase;
+		PowerUpPopup.OnPurchase -= Purchase;
+		LevelSelectUI.OnUnlockLevel -= Purchase;
+		RatePopup.OnRateRewardGiven -= Purchase;
+		DailyRewardsPopup.OnClaim -= Purchase;
+		GameStateManager.OnGameStart -= StartLevel;
+	}
+
 	void UpdateVolumes() {
 		bgmPlayer.playOnAwake = false;
 		oneShotSfxPlayer.playOnAwake = false;
@@ -226,7 +253,8 @@ public class SoundManager : MonoBehaviour {
 		}
 
 		// New sources get playOnAwake off, default settings and the current SFX mute.
-		AudioSource player = Instantiate(new GameObject(), transform).AddComponent<AudioSource>();
+		AudioSource player = new GameObject().AddComponent<AudioSource>();
+		player.transform.SetParent(transform, false);
 		player.mute = isSfxMuted;
 		player.clip = null;
 		player.playOnAwake = false;

@@ -109,6 +109,30 @@ public class StatisticsManager : MonoBehaviour {
 		#endregion
 	}
 
+	void OnDestroy() {
+		GameStateManager.OnSwitchMenu -= CheckOnlineAchievements;
+		GameStateManager.OnGameStart -= ResetPerRunStatistics;
+		InputManager.OnInput -= DirectionChangeStatistic;
+		Collectible.OnCollect -= ShardCollectStatistic;
+		RatePopup.OnRateRewardGivenAmount -= ShardCollectStatistic;
+		DailyRewardsPopup.OnClaimAmount -= ShardCollectStatistic;
+		APICaller.OnAdForShardAdAmount -= ShardCollectStatistic;
+		APICaller.OnCashShopPurchaseAmount -= ShardCollectStatistic;
+		Collectible.OnCollect -= StarCountStatistic;
+		GameStateManager.OnGameStart -= TimesPlayedStatistic;
+		EndlessNotifier.OnEndlessStart -= LevelCompleteStatistic;
+		LevelSelectUI.OnUnlockLevel -= LevelUnlockStatistic;
+		PowerUpPopup.OnPurchase -= PowerUpPurchaseStatistic;
+		InGameScore.OnGetScore -= ScoreStatistic;
+		LevelContentRecycler.OnObstaclePass -= AvoidObjectStatistic;
+		LevelContentRecycler.OnShootingStarPass -= AvoidStarStatistic;
+		DailyRewardsPopup.OnClaim -= RewardClaimStatistic;
+		GameStateManager.OnGameRevive -= ReviveStatistic;
+		APICaller.OnReviveAd -= ReviveAdStatistic;
+		APICaller.OnWatchAd -= AdWatchStatistic;
+		PlayerLives.OnZeroLives -= LevelLoseStatistic;
+	}
+
 	/// <summary>
 	/// With reset the value replaces the stored one, else it is added; both are clamped to
 	/// ±9,999,999, e.g. 9,999,990 + 20 stores 9,999,999.

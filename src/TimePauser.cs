@@ -11,6 +11,13 @@ public class TimePauser : MonoBehaviour {
         GameStateManager.OnGameExit += StartTime;
     }
 
+    private void OnDestroy() {
+        GameStateManager.OnGameEnd -= StartTime;
+        GameStateManager.OnGameStart -= StartTime;
+        GameStateManager.OnGameRevive -= StartTime;
+        GameStateManager.OnGameExit -= StartTime;
+    }
+
     private void StartTime() {
 
         Time.timeScale = 1;

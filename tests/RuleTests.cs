@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Launcher;
@@ -201,5 +202,22 @@ public class GameEndRuleTests
 			Launcher.Do("tap Input Area");
 			Assert.Equal(i >= 5 ? 1 : 0, Host.Output.Count(l => l == "[log] Achievement Unlocks") - before);
 		}
+	}
+}
+
+public class SceneRuleTests
+{
+	[Fact]
+	public void ADestroyedSceneLeavesNoHandlersOnTheGamesEvents()
+	{
+		Launcher.Playing(1);
+		foreach (Transform root in Host.AllActive<Transform>().Where(t => t.parent == null).ToArray())
+			Object.Destroy(root.gameObject);
+		var left = typeof(GameStateManager).Assembly.GetTypes()
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => typeof(System.Delegate).IsAssignableFrom(f.FieldType))
+			.Select(f => (System.Delegate)f.GetValue(null)).Where(d => d != null)
+			.SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<Component>();
+		Assert.Empty(left);
 	}
 }

@@ -94,7 +94,7 @@ public class PickupAndHitTests
 	[Fact]
 	public void ShardsAndStarsAreCollected()
 	{
-		Launcher.Playing(1);
+		Scene scene = Launcher.Playing(1);
 		Collectible shard = Host.AllActive<Collectible>().Single();
 		Vector3 scale = shard.transform.localScale;
 		int score = int.Parse(Text("Score"));
@@ -115,6 +115,14 @@ public class PickupAndHitTests
 		Assert.True(PlayerPrefs.HasKey("Nebula_Star_1"));
 		Assert.Contains("Run Star 2: star lit", Program.Screen());
 		Assert.Contains("Run Star 3: star empty", Program.Screen());
+
+		// Recycled mid-fade and spawned again, as the content recycler and spawner do: it stays.
+		Collectible star = Host.AllActive<Collectible>().Single(c => c.type == Collectible.CollectType.Star);
+		Launcher.Do("wait 0.3");
+		ObjectPool.Recycle(star);
+		Assert.Same(star.gameObject, ObjectPool.Spawn(scene.spawner.levelContents[6], Vector3.zero));
+		Launcher.Do("wait 1");
+		Assert.Equal(1f, star.GetComponent<SpriteRenderer>().color.a);
 	}
 
 	[Fact]
@@ -177,7 +185,7 @@ public class GameOverTests
 		Scene scene = Launcher.Playing(1);
 		Assert.True(Launcher.WaitFor("[sound] Death"));
 		Launcher.Do("wait 1", "tap Revive Ad");
-		Assert.Contains("[ad] default ad: Finished", Host.Output);
+		Assert.Contains("[ad] rewardedVideo ad: Finished", Host.Output);
 		Assert.True(scene.gameState.inGame.enabled);
 		Assert.False(scene.gameState.end.enabled);
 		Assert.True(GameObject.Find("Input Area").GetComponent<Button>().interactable);

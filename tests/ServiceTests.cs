@@ -127,7 +127,7 @@ public class ServiceTests
 	{
 		AtMainMenu();
 		Launcher.Do("tap Ad For Shards");
-		Assert.Contains("[ad] default ad: Finished", Host.Output);
+		Assert.Contains("[ad] adForShardVideo ad: Finished", Host.Output);
 		Assert.Equal("15", Text("Shards"));
 		PlayerPrefs.SetInt("Shard", 9990);
 		Launcher.Do("tap Ad For Shards");
