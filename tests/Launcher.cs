@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,11 +23,17 @@ public static class Launcher
 
 	public static Scene Start(string save = null)
 	{
-		foreach (Type type in typeof(GameStateManager).Assembly.GetTypes())
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		foreach (FieldInfo f in GameEvents()) f.SetValue(null, null);
 		Host.Echo = false;
 		return Program.Launch(save ?? NewSave());
+	}
+
+	/// <summary>The game's static events: every static delegate field in its assembly.</summary>
+	public static IEnumerable<FieldInfo> GameEvents()
+	{
+		return typeof(GameStateManager).Assembly.GetTypes()
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType));
 	}
 
 	public static string Text(string name) { return GameObject.Find(name).GetComponent<TMP_Text>().text; }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Launcher;
@@ -213,10 +212,7 @@ public class SceneRuleTests
 		Launcher.Playing(1);
 		foreach (Transform root in Host.AllActive<Transform>().Where(t => t.parent == null).ToArray())
 			Object.Destroy(root.gameObject);
-		var left = typeof(GameStateManager).Assembly.GetTypes()
-			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-			.Where(f => typeof(System.Delegate).IsAssignableFrom(f.FieldType))
-			.Select(f => (System.Delegate)f.GetValue(null)).Where(d => d != null)
+		var left = Launcher.GameEvents().Select(f => (System.Delegate)f.GetValue(null)).Where(d => d != null)
 			.SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<Component>();
 		Assert.Empty(left);
 	}
