@@ -5,6 +5,6 @@ namespace Com.Google.Android.Gms.Common.Api {
     /// R must implement Result, so onResult can always read its status.
     /// </summary>
     public interface ResultCallback<R> where R: Result {
-        void onResult(R arg_Result_1);
+        void onResult(R result);
     }
 }

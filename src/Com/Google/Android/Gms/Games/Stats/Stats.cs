@@ -6,7 +6,7 @@ namespace Com.Google.Android.Gms.Games.Stats {
         /// <summary>
         /// The stats are not returned directly; they arrive later through the PendingResult.
         /// </summary>
-        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient apiClient, bool forceReload);
 
     }
 }
