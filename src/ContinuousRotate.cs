@@ -60,7 +60,7 @@ public class ContinuousRotate : MonoBehaviour
 
       while(true)
       {
-         transform.Rotate((float) changeDir * Vector3.forward * pickedRotateSpd * Timing.DeltaTime);
+         transform.Rotate(changeDir * Vector3.forward * pickedRotateSpd * Timing.DeltaTime);
          yield return 0f;
       }
    }
