@@ -258,11 +258,11 @@ public class SoundManager : MonoBehaviour {
 		player.mute = isSfxMuted;
 		player.clip = null;
 		player.playOnAwake = false;
-		player.loop = false;
+		player.loop = defaultSfxLoop;
 		player.priority = defaultSfxPriority;
-		player.pitch = 1;
-		player.volume = .5f;
-		player.panStereo = 0;
+		player.pitch = defaultSfxPitch;
+		player.volume = defaultSfxVolume;
+		player.panStereo = defaultSfxPan;
 
 		sfxPlayer.Add(player);
 
@@ -288,12 +288,12 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void ButtonSound() {
-		PlaySFX("Button", false, null, null, false, defaultSfxPriority, 1, .4f, 0);
+		PlaySFX("Button", false, null, null, false, defaultSfxPriority, defaultSfxPitch, .4f, defaultSfxPan);
 	}
 
 	void PlayerMoveSoundStart() {
 		// Looping source tagged "Player Continuous"; it runs until a stop call names that tag.
-		PlaySFX("Move", false, "Player Continuous", null, true, defaultSfxPriority, 1, .5f, 0);
+		PlaySFX("Move", false, "Player Continuous", null, true, defaultSfxPriority, defaultSfxPitch, defaultSfxVolume, defaultSfxPan);
 	}
 
 	void PlayerSoundsStop() {
@@ -305,11 +305,11 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	void DirectionSwitch() {
-		PlaySFX("Direction Switch", false, "Player", new string[] { "Direction Continuous" }, false, defaultSfxPriority, 1, .5f, 0);
+		PlaySFX("Direction Switch", false, "Player", new string[] { "Direction Continuous" }, false, defaultSfxPriority, defaultSfxPitch, defaultSfxVolume, defaultSfxPan);
 	}
 
 	void DirectionSwitchHold() {
-		PlaySFX("Direction Switch Hold", false, "Direction Continuous", null, false,  defaultSfxPriority, 1, .5f, 0);
+		PlaySFX("Direction Switch Hold", false, "Direction Continuous", null, false,  defaultSfxPriority, defaultSfxPitch, defaultSfxVolume, defaultSfxPan);
 	}
 
 	void ShootingStar() {
@@ -317,12 +317,12 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	void PlayerHit() {
-		PlaySFX("Hit", false, null, null, false, defaultSfxPriority, 1, .45f, 0);
+		PlaySFX("Hit", false, null, null, false, defaultSfxPriority, defaultSfxPitch, .45f, defaultSfxPan);
 	}
 
 	void PlayerLastLife() {
 		// Loops until GameSoundsStop stops the "Last Life" tag.
-		PlaySFX("Last Life Warning", false, "Last Life", null, true, defaultSfxPriority, 1, .2f, 0);
+		PlaySFX("Last Life Warning", false, "Last Life", null, true, defaultSfxPriority, defaultSfxPitch, .2f, defaultSfxPan);
 	}
 
 	void PlayerDeath() {
@@ -356,10 +356,10 @@ public class SoundManager : MonoBehaviour {
 		if (isNotPurchase) {
 			return;
 		}
-		PlaySFX("Purchase", false, null, null, false, defaultSfxPriority, 1, .45f, 0);
+		PlaySFX("Purchase", false, null, null, false, defaultSfxPriority, defaultSfxPitch, .45f, defaultSfxPan);
 	}
 
 	void StartLevel() {
-		PlaySFX("Start Level", false, null, null, false, defaultSfxPriority, 1, .45f, 0);
+		PlaySFX("Start Level", false, null, null, false, defaultSfxPriority, defaultSfxPitch, .45f, defaultSfxPan);
 	}
 }
