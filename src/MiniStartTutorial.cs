@@ -4,11 +4,11 @@ using UnityEngine;
 using MEC;
 using TMPro;
 
+/// <summary>
+/// Fades in on game start, holds 2.5 seconds, then fades out; exit or end hides it at once.
+/// </summary>
 public class MiniStartTutorial : MonoBehaviour
 {
-   /// <summary>
-   /// Fades in on game start, holds 2.5 seconds, then fades out; exit or end hides it at once.
-   /// </summary>
    TMP_Text tut;
    string fadeTag;
    float fadeSpd = 0.55f;
